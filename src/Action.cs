@@ -3,6 +3,7 @@
  * errors against it through IAction. Every call forwards unchanged to the wrapped native object,
  * including leaving the action.
  */
+using Prisatix.OneAgent.Forms.Core;
 using System;
 
 namespace Prisatix

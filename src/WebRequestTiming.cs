@@ -3,6 +3,7 @@
  * either bare or with a URL, status code and reason. Each call forwards directly to the native
  * object.
  */
+using Prisatix.OneAgent.Forms.Core;
 using PrisatixAndroid;
 
 namespace Prisatix
