@@ -39,10 +39,9 @@ namespace Prisatix
                 timing.StopWebRequestTiming(request.RequestUri.AbsoluteUri, (int)response.StatusCode, response.ReasonPhrase);
                 return response;
             }
-            catch (WebException)
+            catch (Exception)
             {
-                // Only a WebException stops the timing, with status -1. Other exceptions propagate
-                // without stopping it.
+                // Any exception (network error, timeout, cancellation) stops the timing with status -1.
                 timing.StopWebRequestTiming(request.RequestUri.AbsoluteUri, -1, "Exception");
                 // do not swallow the exception, rethrow it for the Xamarin developer
                 throw;

@@ -71,10 +71,10 @@ namespace Tests
             Assert.Contains(beacon, line => line.StartsWith("timing") && line.EndsWith("http://shop.test/ -1 Exception"));
             Assert.Contains(beacon, line => line.EndsWith(" left"));
 
-            httpClient = InstrumentedClient(() => throw new InvalidOperationException(), out _);
-            await Assert.ThrowsAsync<InvalidOperationException>(() => httpClient.GetAsync("http://shop.test/"));
+            httpClient = InstrumentedClient(() => throw new HttpRequestException("refused"), out _);
+            await Assert.ThrowsAsync<HttpRequestException>(() => httpClient.GetAsync("http://shop.test/"));
             beacon = Beacon();
-            Assert.DoesNotContain(beacon, line => line.StartsWith("timing"));
+            Assert.Contains(beacon, line => line.StartsWith("timing") && line.EndsWith("http://shop.test/ -1 Exception"));
             Assert.Contains(beacon, line => line.EndsWith(" left"));
         }
 
