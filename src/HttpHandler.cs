@@ -5,7 +5,6 @@
  */
 using PrisatixAndroid;
 using System;
-using System.Net;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
