@@ -41,7 +41,7 @@ namespace Prisatix
             // Null, empty or whitespace-only names yield a NullAction instead of a native action.
             if (String.IsNullOrWhiteSpace(actionName))
             {
-                return new global::Prisatix.OneAgent.Forms.Core.NullAction();
+                return new NullAction();
             }
             else
             {
@@ -54,7 +54,7 @@ namespace Prisatix
         {
             if (String.IsNullOrWhiteSpace(actionName))
             {
-                return new global::Prisatix.OneAgent.Forms.Core.NullAction();
+                return new NullAction();
             }
             else
             {

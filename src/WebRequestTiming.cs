@@ -10,7 +10,7 @@ namespace Prisatix
 {
     public class WebRequestTiming : IWebRequestTiming
     {
-        private global::PrisatixAndroid.WebRequestTiming webRequestTiming;
+        private PrisatixAndroid.WebRequestTiming webRequestTiming;
 
         public WebRequestTiming(PrisatixAndroid.WebRequestTiming timing)
         {
